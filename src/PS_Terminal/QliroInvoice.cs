@@ -243,23 +243,23 @@ namespace PS_Terminal
         {
             string sPromt = string.Format("Ange epost:");
             string strResponseOptions = SetupTerminalResponse((int)DialogRequestType.RequestMail);
-            LogAsDisplayInfo(sPromt, strResponseOptions);
             RunStatus = RunStatusType.RequestMailAddress;
+            LogAsDisplayInfo(sPromt, strResponseOptions);
         }
 
         private void ResponseEnterdMail()
         {
             string sPromt = string.Format("Ange telefonnummer:");
             string strResponseOptions = SetupTerminalResponse((int)DialogRequestType.RequestPhone);
-            LogAsDisplayInfo(sPromt, strResponseOptions);
             RunStatus = RunStatusType.RequestPhoneNumber;
+            LogAsDisplayInfo(sPromt, strResponseOptions);
         }
         private void StartRequestPaymentType()
         {
             string sPromt = string.Format("Ange Faktura typ:");
             string strResponseOptions = SetupTerminalResponse((int)DialogRequestType.RequestInvoiceType);
-            LogAsDisplayInfo(sPromt, strResponseOptions);
             RunStatus = RunStatusType.PayInProgress;
+            LogAsDisplayInfo(sPromt, strResponseOptions);
         }
 
         private void GetAddress()
@@ -292,10 +292,10 @@ namespace PS_Terminal
                         strMessage = string.Format("{0}{1}\n", strMessage, _qliroPayment.address.street);
                         strMessage = string.Format("{0}{1} {2}\n", strMessage, _qliroPayment.address.zipCode, _qliroPayment.address.city);
                         string responseOption = SetupTerminalResponse((int)DialogRequestType.RequestOK);
-                        LogAsDisplayInfo(strMessage, responseOption);
                         // The next step starts when the till answers the Ok prompt through
                         // SendResponseOnDialogCommand, which arms the timer again.
                         RunStatus = RunStatusType.RequestIdVerification;
+                        LogAsDisplayInfo(strMessage, responseOption);
                     }
                     else
                     {
