@@ -87,7 +87,7 @@ namespace PS_Terminal.Tests
             Till till = OpenTill(url);
             till.AddRow("K3", 100, 1, "A1", "Tröja");
             till.Pay(100, "K3");
-            till.Answer("Personnummer", "19800101-1239");
+            till.Answer("Personnummer", "19800101-1231");
             till.WaitFor(m => m.Text == "Hämtar/Kontrollerar Adress ...");
             Assert.Contains("FAIL TO GetAddress", till.Response().ResponseMessage);
         }
