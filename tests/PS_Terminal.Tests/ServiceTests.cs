@@ -143,9 +143,7 @@ namespace PS_Terminal.Tests
             Till till = OpenTill(Login + ";Loglevel=1;LogPath=" + logPath);
             Assert.Contains("D12", File.ReadAllText(Directory.GetFiles(logPath, "ValidPaymentTypes_*.log").Single()));
 
-            till.AddRow("K14", 100, 1, "A1", "Tröja");
-            till.Pay(100, "K14");
-            till.Answer("Personnummer", "19900101-0017");
+            till.StartSale("K14", "19900101-0017");
             PP_MessageStruct unknown = till.Response();
             Assert.Equal(0, unknown.ResponseStatus);
             Assert.StartsWith("FAIL GetAddress", unknown.ResponseMessage);
@@ -159,9 +157,7 @@ namespace PS_Terminal.Tests
         {
             Till till = OpenTill("ResellerUser=kassa;ResellerPsw=fel");
             Assert.Contains(till.Messages, m => m.Type == CBKMessageType.LogAsWarning && m.Text.Contains("GetPaymentTypes Exception"));
-            till.AddRow("K15", 100, 1, "A1", "Tröja");
-            till.Pay(100, "K15");
-            till.Answer("Personnummer", "19800101-1231");
+            till.StartSale("K15", "19800101-1231");
             PP_MessageStruct response = till.Response();
             Assert.Equal(0, response.ResponseStatus);
             Assert.StartsWith("*** FAIL TO GetAddress *** Exception", response.ResponseMessage);

@@ -73,9 +73,7 @@ namespace PS_Terminal.Tests
         public void PersonNumberAnswerEndsTheSale(string answer, string error)
         {
             Till till = OpenTill(url);
-            till.AddRow("K2", 100, 1, "A1", "Tröja");
-            till.Pay(100, "K2");
-            till.Answer("Personnummer", answer);
+            till.StartSale("K2", answer);
             PP_MessageStruct response = till.Response();
             Assert.Equal(0, response.ResponseStatus);
             Assert.Contains(error, response.ResponseMessage);
@@ -85,9 +83,7 @@ namespace PS_Terminal.Tests
         public void ValidPersonNumberMovesOnToTheAddressLookup()
         {
             Till till = OpenTill(url);
-            till.AddRow("K3", 100, 1, "A1", "Tröja");
-            till.Pay(100, "K3");
-            till.Answer("Personnummer", "19800101-1231");
+            till.StartSale("K3", "19800101-1231");
             till.WaitFor(m => m.Text == "Hämtar/Kontrollerar Adress ...");
             Assert.Contains("FAIL TO GetAddress", till.Response().ResponseMessage);
         }

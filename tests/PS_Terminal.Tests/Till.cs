@@ -145,6 +145,16 @@ namespace PS_Terminal.Tests
         }
 
         /// <summary>
+        /// Starts a sale of one row and answers the person-number prompt.
+        /// </summary>
+        public void StartSale(string receipt, string personNo)
+        {
+            AddRow(receipt, 100, 1, "A1", "Tröja");
+            Pay(100, receipt);
+            Answer("Personnummer", personNo);
+        }
+
+        /// <summary>
         /// Answers the next prompt, after checking that it is the one expected.
         /// </summary>
         public void Answer(string prompt, string answer)
