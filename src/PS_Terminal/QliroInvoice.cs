@@ -564,26 +564,26 @@ namespace PS_Terminal
                 ErrorMessage = string.Format("Personnummer/OrgNummer ({0}) är för långt", personId);
                 return false;
             }
-            if (_qliroPayment.juridicalType == QliroAPIInt.JuridicalType.Physical)
-            {
-                // The month sits at index 2 for 10 digits and at index 4 for 12. Any value outside
-                // 1–12 is read as an organisation number and switches the type to Company.
-                int month = int.Parse(personId.Substring(2, 2));
-                if (personId.Length == 12)
-                {
-                    month = int.Parse(personId.Substring(4, 2));
-                }
-                if (month < 1 || month > 12)
-                {
-                    _qliroPayment.juridicalType = QliroAPIInt.JuridicalType.Company;
-                }
-            }
-
             try
             {
+                if (_qliroPayment.juridicalType == QliroAPIInt.JuridicalType.Physical)
+                {
+                    // The month sits at index 2 for 10 digits and at index 4 for 12. Any value outside
+                    // 1–12 is read as an organisation number and switches the type to Company.
+                    int month = int.Parse(personId.Substring(2, 2));
+                    if (personId.Length == 12)
+                    {
+                        month = int.Parse(personId.Substring(4, 2));
+                    }
+                    if (month < 1 || month > 12)
+                    {
+                        _qliroPayment.juridicalType = QliroAPIInt.JuridicalType.Company;
+                    }
+                }
+
                 // The Luhn digit is computed over every digit except the last one and compared
-                // with that last digit. Non-digit characters throw here and are reported as
-                // invalid.
+                // with that last digit. Non-digit characters throw here, or in the month above,
+                // and are reported as invalid.
                 int xor = ValidateLuhn(personId.Substring(0, personId.Length - 1));
                 int cor = int.Parse(personId.Substring(personId.Length - 1));
                 if (xor != cor)

@@ -69,6 +69,7 @@ namespace PS_Terminal.Tests
         [InlineData("80010", "är för kort")]
         [InlineData("19800101-12345", "är för långt")]
         [InlineData("1980010112A4", "är ej giltigt")]
+        [InlineData("19AB0101-1234", "är ej giltigt")]
         [InlineData("", "Fakturering avbruten inget personnummer angivet")]
         public void PersonNumberAnswerEndsTheSale(string answer, string error)
         {
