@@ -3,6 +3,7 @@ using System.Linq;
 using System.IO;
 using System.Net;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Timers;
 using Zalnovio;
@@ -167,6 +168,9 @@ namespace PS_Terminal
 
 
 
+        // The timer step, the cancel and the time-out run one at a time, so a cancel that comes
+        // while a step is running waits for it, and a sale gets only one result.
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void _timer_Elapsed(object sender, ElapsedEventArgs e)
         {
 
@@ -742,6 +746,7 @@ namespace PS_Terminal
         }
 
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public int TryCancelMakePayment()
         {
             if (!IsTerminalOpen) return -1;
@@ -766,6 +771,7 @@ namespace PS_Terminal
             return 1;
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public int TryStopOngoingProcessAtTimeOut()
         {
             LogAsInfo("*** Stop Ongoing Process " + RunStatus);
@@ -1754,10 +1760,10 @@ namespace PS_Terminal
 
                     _qliroPayment.StatusMessage = aPSmessage.ResponseMessage;
                 }
-                // The transaction is logged before the till is told. A logging exception skips the
-                // response and ends up in the catch.
-                SaveTransactionLogs();
+                // The till is told before the transaction is logged, so a logging exception, which
+                // ends up in the catch, cannot keep the response from the till.
                 SendResponseMessage(aPSmessage.ResponseMessage, aPSmessage);
+                SaveTransactionLogs();
                 _qliroPayment.ReceiptInfoReference += " ## End transaction";
             }
             catch (System.Exception exp)

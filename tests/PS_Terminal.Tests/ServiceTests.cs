@@ -147,6 +147,8 @@ namespace PS_Terminal.Tests
             PP_MessageStruct unknown = till.Response();
             Assert.Equal(0, unknown.ResponseStatus);
             Assert.StartsWith("FAIL GetAddress", unknown.ResponseMessage);
+            // The log is written after the till is told; the cancel waits for that step to end.
+            Assert.Equal(-2, till.Terminal.TryCancelMakePayment());
             string transaction = File.ReadAllText(Directory.GetFiles(logPath, "Faktura_*.log").Single());
             Assert.Contains("<PersonId>199001010017</PersonId>", transaction);
             Assert.Contains("<ArticleText>Tröja</ArticleText>", transaction);

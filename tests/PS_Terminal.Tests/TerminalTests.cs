@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 using Xunit;
 using Zalnovio;
 
@@ -109,6 +110,22 @@ namespace PS_Terminal.Tests
             PP_MessageStruct timedOut = till.Response();
             Assert.Equal(0, timedOut.ResponseStatus);
             Assert.StartsWith("Avbruten av timeout", timedOut.ResponseMessage);
+
+            // A cancel while the address lookup runs waits for it, and the sale ends once.
+            int cancelReturn = 0;
+            Thread cancel = new Thread(() => cancelReturn = till.Terminal.TryCancelMakePayment());
+            till.OnMessage = m =>
+            {
+                if (m.Text == "Hämtar/Kontrollerar Adress ...")
+                {
+                    cancel.Start();
+                    cancel.Join(1000);
+                }
+            };
+            till.StartSale("K4", "19800101-1231");
+            Assert.Contains("FAIL TO GetAddress", till.Response().ResponseMessage);
+            cancel.Join();
+            Assert.Equal(-2, cancelReturn);
             Assert.Equal(-1, new Till().Terminal.TryStopOngoingProcessAtTimeOut());
         }
 

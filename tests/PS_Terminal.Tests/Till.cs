@@ -30,6 +30,10 @@ namespace PS_Terminal.Tests
 
         public readonly QliroInvoice Terminal = new QliroInvoice();
         public readonly List<Message> Messages = new List<Message>();
+        /// <summary>
+        /// Called with each message on the plug-in's thread, before the callback returns.
+        /// </summary>
+        public Action<Message> OnMessage;
         readonly NativeResponseCallback callback;
         int next;
 
@@ -58,6 +62,7 @@ namespace PS_Terminal.Tests
                 Messages.Add(message);
                 Monitor.PulseAll(Messages);
             }
+            OnMessage?.Invoke(message);
             return 1;
         }
 
