@@ -364,16 +364,16 @@ namespace PS_Terminal
                     else
                     {
                         // Worked numbers for a row of 125.00 at quantity 1 and VATpercent 25:
-                        // itemPrice = 125 - 125 * 25 / 100 = 93.75 and netAmount = 93.75 * 1 =
-                        // 93.75, while grossAmount stays 125.
+                        // itemPrice = 125 / (1 + 25 / 100) = 100 and netAmount = 100 * 1 = 100,
+                        // while grossAmount stays 125.
                         invoiceItems[i] = new SelmeNo.QliroAPIInt.invoiceItemType
                         {
                             discountAmount = decimal.Zero,
                             feeType = QliroAPIInt.DebtFeeType.None,
                             grossAmount = Convert.ToDecimal(_qliroPayment.RecieptRows[i].AmountToPay),
                             itemNo = _qliroPayment.RecieptRows[i].ArticleNo,
-                            itemPrice = Convert.ToDecimal(_qliroPayment.RecieptRows[i].AmountToPay / _qliroPayment.RecieptRows[i].Quantity - _qliroPayment.RecieptRows[i].AmountToPay / _qliroPayment.RecieptRows[i].Quantity * _qliroPayment.RecieptRows[i].VATpercent / 100.0),
-                            netAmount = Convert.ToDecimal((_qliroPayment.RecieptRows[i].AmountToPay / _qliroPayment.RecieptRows[i].Quantity - _qliroPayment.RecieptRows[i].AmountToPay / _qliroPayment.RecieptRows[i].Quantity * _qliroPayment.RecieptRows[i].VATpercent / 100.0) * _qliroPayment.RecieptRows[i].Quantity),
+                            itemPrice = Convert.ToDecimal(_qliroPayment.RecieptRows[i].AmountToPay / _qliroPayment.RecieptRows[i].Quantity / (1 + _qliroPayment.RecieptRows[i].VATpercent / 100.0)),
+                            netAmount = Convert.ToDecimal(_qliroPayment.RecieptRows[i].AmountToPay / _qliroPayment.RecieptRows[i].Quantity / (1 + _qliroPayment.RecieptRows[i].VATpercent / 100.0) * _qliroPayment.RecieptRows[i].Quantity),
                             quantity = Convert.ToInt32(_qliroPayment.RecieptRows[i].Quantity),
                             vatPercent = vat,
                             description = _qliroPayment.RecieptRows[i].ArticleText,
@@ -388,7 +388,7 @@ namespace PS_Terminal
                 string strLanguage = (languageCode.Equals("sv") ? languageCode : "en");
 
                 LogAsDisplayInfo("Reserverar faktura...");
-                var replyReservation = client.Reservation(languageCode, _qliroPayment.PersonId, QliroAPIInt.PNoEncodingType.Sweden, QliroAPIInt.GenderType.Unknown, _qliroPayment.juridicalType, Convert.ToDecimal(_qliroPayment.AmountToPay), _qliroPayment.ReceiptReference, _qliroPayment.address, _qliroPayment.address, ip, QliroAPIInt.ProductionStatusType.Test, _qliroPayment.CurrencySymbol, countryCode, strLanguage, clientRef, _qliroPayment.PaymentType, "", _qliroPayment.Mail, _qliroPayment.PhoneNumber, QliroAPIInt.CommunicationChannel.Email, invoiceItems);
+                var replyReservation = client.Reservation(languageCode, _qliroPayment.PersonId, QliroAPIInt.PNoEncodingType.Sweden, QliroAPIInt.GenderType.Unknown, _qliroPayment.juridicalType, Convert.ToDecimal(_qliroPayment.AmountToPay), _qliroPayment.ReceiptReference, _qliroPayment.address, _qliroPayment.address, ip, _isInTestmode ? QliroAPIInt.ProductionStatusType.Test : QliroAPIInt.ProductionStatusType.Production, _qliroPayment.CurrencySymbol, countryCode, strLanguage, clientRef, _qliroPayment.PaymentType, "", _qliroPayment.Mail, _qliroPayment.PhoneNumber, QliroAPIInt.CommunicationChannel.Email, invoiceItems);
                 _qliroPayment.SetQliroMessages(replyReservation.message, replyReservation.customerMessage);
                 LogAsInfo(string.Format("Reservation: {0} \n{1}", _qliroPayment.InteralMessage, _qliroPayment.CustomerMessage));
                 // Activation is only tried after a reservation status of Ok, and it uses the
@@ -399,7 +399,7 @@ namespace PS_Terminal
                     LogAsDisplayInfo("Aktiverar faktura...");
                     // activate the reservation
 
-                    var replyActivation = client.Activation(languageCode, replyReservation.reservationNo, _qliroPayment.PersonId, QliroAPIInt.PNoEncodingType.Sweden, QliroAPIInt.GenderType.Unknown, _qliroPayment.juridicalType, Convert.ToDecimal(_qliroPayment.AmountToPay), "", _qliroPayment.ReceiptInfoReference, _qliroPayment.address, _qliroPayment.address, ip, QliroAPIInt.ProductionStatusType.Test, _qliroPayment.CurrencySymbol, countryCode, strLanguage, clientRef, _qliroPayment.PaymentType, "", _qliroPayment.Mail, _qliroPayment.PhoneNumber, QliroAPIInt.CommunicationChannel.Email, invoiceItems);
+                    var replyActivation = client.Activation(languageCode, replyReservation.reservationNo, _qliroPayment.PersonId, QliroAPIInt.PNoEncodingType.Sweden, QliroAPIInt.GenderType.Unknown, _qliroPayment.juridicalType, Convert.ToDecimal(_qliroPayment.AmountToPay), "", _qliroPayment.ReceiptInfoReference, _qliroPayment.address, _qliroPayment.address, ip, _isInTestmode ? QliroAPIInt.ProductionStatusType.Test : QliroAPIInt.ProductionStatusType.Production, _qliroPayment.CurrencySymbol, countryCode, strLanguage, clientRef, _qliroPayment.PaymentType, "", _qliroPayment.Mail, _qliroPayment.PhoneNumber, QliroAPIInt.CommunicationChannel.Email, invoiceItems);
                     // The activation reply has no customer message here, so the customer text is
                     // reset to empty.
                     _qliroPayment.SetQliroMessages(replyActivation.message, "");
@@ -415,9 +415,8 @@ namespace PS_Terminal
                         ErrorMessage = string.Format("FAIL Activation: {0} \tCode: {1} \n{2}", replyActivation.reservationStatus, replyActivation.returnCode, replyActivation.message);
 
                     }
-                    // Success is judged by the return code, not by the status tested above, so
-                    // ErrorMessage can hold an activation failure text even when true is returned.
-                    return (replyActivation.returnCode == 0);
+                    // Success needs both a zero return code and the status Ok tested above.
+                    return (replyActivation.returnCode == 0 && replyActivation.reservationStatus == QliroAPIInt.ReservationStatusType.Ok);
                 }
                 ErrorMessage = string.Format("FAIL Reservation: {0} \tCode: {1} \n{2}\n{3}", replyReservation.reservationStatus, replyReservation.returnCode, replyReservation.message, replyReservation.customerMessage);
 
@@ -484,7 +483,7 @@ namespace PS_Terminal
 
                 // The return is credited against the invoice number typed by the cashier, held in
                 // InvoiceNo.
-                var replyAlterInvoice = client.AlterInvoice(_qliroPayment.InvoiceNo, "", clientRef, _qliroPayment.CurrencySymbol, "", invoiceUpdateItems, languageCode, ip, QliroAPIInt.ProductionStatusType.Test);
+                var replyAlterInvoice = client.AlterInvoice(_qliroPayment.InvoiceNo, "", clientRef, _qliroPayment.CurrencySymbol, "", invoiceUpdateItems, languageCode, ip, _isInTestmode ? QliroAPIInt.ProductionStatusType.Test : QliroAPIInt.ProductionStatusType.Production);
                 _qliroPayment.SetQliroMessages(replyAlterInvoice.message, "");
                 LogAsInfo(string.Format("AlterInvoice: {0}", _qliroPayment.InteralMessage));
 
@@ -492,9 +491,8 @@ namespace PS_Terminal
                 {
                     ErrorMessage = string.Format("FAIL AlterInvoice: {0} \tCode: {1} \n{2}", replyAlterInvoice.invoiceUpdateStatus, replyAlterInvoice.returnCode, replyAlterInvoice.message);
                 }
-                // As with activation, the result is taken from the return code, and ErrorMessage
-                // may still carry a status failure text.
-                return (replyAlterInvoice.returnCode == 0);
+                // As with activation, success needs both a zero return code and the status Ok.
+                return (replyAlterInvoice.returnCode == 0 && replyAlterInvoice.invoiceUpdateStatus == QliroAPIInt.InvoiceUpdateStatusType.Ok);
 
                 #endregion
             }

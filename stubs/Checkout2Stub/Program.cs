@@ -1,6 +1,9 @@
 // Stands in for the invoice service's checkout2.asmx, which can't be reached here: a small SOAP 1.1
 // server on 127.0.0.1 that answers the five operations the plug-in calls, from the data file
 // checkout2.txt beside it, and keeps its reservations and invoices in memory while it runs.
+// A path with ".int." in it is the test service, any other the production one; a call flagged
+// for the other one is answered 400. A refused reservation, activation or return is answered
+// with return code 0, status Denied and the reason in its message.
 // Start it as: mono Checkout2Stub.exe PORT USER PASSWORD
 using System;
 using System.Collections.Generic;
@@ -114,6 +117,15 @@ namespace Checkout2Stub
                 call[parameters[i].Name] = values[i];
             }
 
+            object productionStatus;
+            ProductionStatusType served = path.Contains(".int.") ? ProductionStatusType.Test : ProductionStatusType.Production;
+            if (call.TryGetValue("productionStatus", out productionStatus) && !served.Equals(productionStatus))
+            {
+                Console.WriteLine("{0}: 400, a {1} call at the {2} service", operation, productionStatus, served);
+                context.Response.StatusCode = 400;
+                return;
+            }
+
             object reply;
             switch (operation)
             {
@@ -190,7 +202,7 @@ namespace Checkout2Stub
             }
             if (refusal != null)
             {
-                return new reservationReply { returnCode = 1, message = refusal, customerMessage = refusal, reservationStatus = ReservationStatusType.Denied };
+                return new reservationReply { message = refusal, customerMessage = refusal, reservationStatus = ReservationStatusType.Denied };
             }
             string reservationNo = (++lastNumber).ToString();
             reservations[reservationNo] = amount;
@@ -202,7 +214,16 @@ namespace Checkout2Stub
             decimal reserved;
             if (!reservations.TryGetValue(reservationNo, out reserved) || reserved != amount)
             {
-                return new activationReply { returnCode = 1, message = string.Format("No open reservation {0} of {1}", reservationNo, amount), reservationStatus = ReservationStatusType.Denied };
+                return new activationReply { message = string.Format("No open reservation {0} of {1}", reservationNo, amount), reservationStatus = ReservationStatusType.Denied };
+            }
+            foreach (invoiceItemType item in items.Where(i => !i.textOnly))
+            {
+                // The net amount and the VAT rate must give the gross amount, to the öre.
+                decimal rate = decimal.Parse(item.vatPercent.ToString().Substring(2));
+                if (Math.Round(item.netAmount * (100 + rate) / 100, 2) != Math.Round(item.grossAmount, 2))
+                {
+                    return new activationReply { message = string.Format("Item {0}: net {1} at {2} is not gross {3}", item.itemNo, item.netAmount, item.vatPercent, item.grossAmount), reservationStatus = ReservationStatusType.Denied };
+                }
             }
             reservations.Remove(reservationNo);
             Dictionary<string, invoiceUpdateType> invoice = new Dictionary<string, invoiceUpdateType>();
@@ -225,7 +246,7 @@ namespace Checkout2Stub
             Dictionary<string, invoiceUpdateType> invoice;
             if (!Invoices.TryGetValue(invoiceNo, out invoice))
             {
-                return new invoiceUpdateReply { returnCode = 1, message = "No invoice " + invoiceNo, invoiceUpdateStatus = InvoiceUpdateStatusType.Denied };
+                return new invoiceUpdateReply { message = "No invoice " + invoiceNo, invoiceUpdateStatus = InvoiceUpdateStatusType.Denied };
             }
             Dictionary<string, int> taken = new Dictionary<string, int>();
             foreach (invoiceUpdateType update in updates)
@@ -236,7 +257,7 @@ namespace Checkout2Stub
                 quantity += Math.Abs(update.quantity);
                 if (!invoice.TryGetValue(update.itemNo, out line) || line.quantity < quantity)
                 {
-                    return new invoiceUpdateReply { returnCode = 1, message = string.Format("Invoice {0} has not {1} of item {2} left", invoiceNo, quantity, update.itemNo), invoiceUpdateStatus = InvoiceUpdateStatusType.Denied };
+                    return new invoiceUpdateReply { message = string.Format("Invoice {0} has not {1} of item {2} left", invoiceNo, quantity, update.itemNo), invoiceUpdateStatus = InvoiceUpdateStatusType.Denied };
                 }
                 taken[update.itemNo] = quantity;
             }

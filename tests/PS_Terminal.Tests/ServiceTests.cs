@@ -42,7 +42,15 @@ namespace PS_Terminal.Tests
             till.AddRow(receipt, 100, 1, "A1", "Tröja");
             till.AddRow(receipt, 0, 0, "", "Rea");
             till.AddRow(receipt, 50, 2, "A2", "Sockor");
-            Assert.Equal(1, till.Pay(150, receipt));
+            return Pay(till, 150, receipt, personNo, paymentTypeAnswer);
+        }
+
+        /// <summary>
+        /// Pays the receipt's rows, answering every prompt.
+        /// </summary>
+        static PP_MessageStruct Pay(Till till, double amount, string receipt, string personNo, string paymentTypeAnswer)
+        {
+            Assert.Equal(1, till.Pay(amount, receipt));
             till.Answer("Personnummer", personNo);
             till.Answer("Anna Andersson", "0");
             till.Answer("epost", "anna@example.se");
@@ -101,6 +109,13 @@ namespace PS_Terminal.Tests
             Assert.StartsWith(sale.ResponseCustReceiptTxt, sale.ResponseStoreReceiptTxt);
             Assert.Contains("UNDERSKRIFT\nID 198001011231", sale.ResponseStoreReceiptTxt);
             Assert.EndsWith("SPARA KVITTOT\n", sale.ResponseStoreReceiptTxt);
+
+            // A rate with no VAT code goes as SE0, so the net and gross don't agree and the
+            // activation is refused.
+            Assert.Equal(1, till.Terminal.AddRecieptRow("K16", 100, 1, 1, 8, "", "", "Bok", "B1", "", "", 0, 0));
+            PP_MessageStruct refused = Pay(till, 100, "K16", "19800101-1231", null);
+            Assert.Equal(0, refused.ResponseStatus);
+            Assert.StartsWith("FAIL Activation: Denied", refused.ResponseMessage);
         }
 
         [Fact]

@@ -158,6 +158,7 @@ namespace SelmeNo.QliroAPIInt {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://checkout.creditconnect.qliro.com/")]
     public enum ProductionStatusType {
         Test,
+        Production,
     }
     
     /// <remarks/>
