@@ -1418,7 +1418,7 @@ namespace PS_Terminal
                     Marshal.StructureToPtr(ResponseData, ptr, true);
                     int tries = 0;
                     int retval = (int)m_CommandCallBack.Invoke(iCommand, ptr, size);
-                    if (retval < 0 && tries < 5)
+                    while (retval < 0 && tries < 5)
                     {
                         tries++;
                         retval = (int)m_CommandCallBack.Invoke(iCommand, ptr, size);
@@ -1570,7 +1570,7 @@ namespace PS_Terminal
                 ErrorMessage = string.Format("GetPaymentTypes Exception: {0}", exp.Message);
                 LogAsWarning("GetPaymentTypes Exception : \n" + exp.Message);
                 ErrorMessage = "";
-                return new List<QliroAPIInt.paymentType>();
+                return null;
             }
 
         }

@@ -89,6 +89,10 @@ namespace PS_Terminal.Tests
             Assert.Equal(1, sale.ResponseStatus);
             Assert.EndsWith(" - D3", sale.ResponseAID);
             Assert.Contains("Kampanj", sale.ResponseCustReceiptTxt);
+
+            // With the service down, the saved types stay as they were.
+            Assert.Equal(1, new Till().Open("http://127.0.0.1:" + Till.FreePort() + "/", Login));
+            Assert.True(SavedPaymentTypes().Single(t => t.Code == "D3").Isvalid);
         }
 
         [Fact]
