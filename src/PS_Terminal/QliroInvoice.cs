@@ -245,25 +245,22 @@ namespace PS_Terminal
 
         private void ResponseIdVerification()
         {
-            string sPromt = string.Format("Ange epost:");
             string strResponseOptions = SetupTerminalResponse((int)DialogRequestType.RequestMail);
             RunStatus = RunStatusType.RequestMailAddress;
-            LogAsDisplayInfo(sPromt, strResponseOptions);
+            LogAsDisplayInfo("Ange epost:", strResponseOptions);
         }
 
         private void ResponseEnterdMail()
         {
-            string sPromt = string.Format("Ange telefonnummer:");
             string strResponseOptions = SetupTerminalResponse((int)DialogRequestType.RequestPhone);
             RunStatus = RunStatusType.RequestPhoneNumber;
-            LogAsDisplayInfo(sPromt, strResponseOptions);
+            LogAsDisplayInfo("Ange telefonnummer:", strResponseOptions);
         }
         private void StartRequestPaymentType()
         {
-            string sPromt = string.Format("Ange Faktura typ:");
             string strResponseOptions = SetupTerminalResponse((int)DialogRequestType.RequestInvoiceType);
             RunStatus = RunStatusType.PayInProgress;
-            LogAsDisplayInfo(sPromt, strResponseOptions);
+            LogAsDisplayInfo("Ange Faktura typ:", strResponseOptions);
         }
 
         private void GetAddress()
@@ -751,7 +748,7 @@ namespace PS_Terminal
 
             // Statuses up to RequestAdminCommand mean no sale dialog is running, so there is
             // nothing to cancel.
-            if ((int)RunStatus <= (int)RunStatusType.RequestAdminCommand)
+            if (RunStatus <= RunStatusType.RequestAdminCommand)
             {
                 ErrorMessage = "FAIL NOT " + RunStatus;
                 return -2;
@@ -784,7 +781,7 @@ namespace PS_Terminal
             {
                 RunStatus = RunStatusType.NoConnection;
             }
-            else if ((int)RunStatus > (int)RunStatusType.TerminalOpen)
+            else if (RunStatus > RunStatusType.TerminalOpen)
             {
                 RunStatus = RunStatusType.TerminalOpen;
                 try
@@ -809,7 +806,7 @@ namespace PS_Terminal
             ErrorMessage = "";
             // Reopening with a new callback closes the current session first. CloseTerminal
             // disposes the timer, which is then created again just below.
-            if ((int)RunStatus >= (int)RunStatusType.TerminalOpen && callbackPointer != 0)
+            if (RunStatus >= RunStatusType.TerminalOpen && callbackPointer != 0)
             {
                 CloseTerminal();
             }
@@ -1411,21 +1408,17 @@ namespace PS_Terminal
                     ResponseData.SizeDialogOptionsParameter = sResponseOptions.Length;
                 }
 
-                int size = System.Runtime.InteropServices.Marshal.SizeOf(ResponseData);
+                int size = Marshal.SizeOf(ResponseData);
                 IntPtr ptr = Marshal.AllocHGlobal(size);
                 try
                 {
                     Marshal.StructureToPtr(ResponseData, ptr, true);
                     int tries = 0;
-                    int retval = (int)m_CommandCallBack.Invoke(iCommand, ptr, size);
+                    int retval = m_CommandCallBack.Invoke(iCommand, ptr, size);
                     while (retval < 0 && tries < 5)
                     {
                         tries++;
-                        retval = (int)m_CommandCallBack.Invoke(iCommand, ptr, size);
-                    }
-                    if (tries >= 5)
-                    {
-                        tries = 0;
+                        retval = m_CommandCallBack.Invoke(iCommand, ptr, size);
                     }
                 }
                 finally
@@ -1444,7 +1437,7 @@ namespace PS_Terminal
 
         private void LogAsInfo(string s, CBKMessageType cmd)
         {
-            SendCommandCallBack(cmd, s, (IntPtr)0, 0);
+            SendCommandCallBack(cmd, s, IntPtr.Zero, 0);
         }
 
         private void LogAsInfo(string s)
@@ -1470,7 +1463,7 @@ namespace PS_Terminal
         private void LogAsDisplayInfo(string s, string sResponseOption)
         {
 
-            SendCommandCallBack(CBKMessageType.LogToDisplay, s, (IntPtr)0, 0, sResponseOption);
+            SendCommandCallBack(CBKMessageType.LogToDisplay, s, IntPtr.Zero, 0, sResponseOption);
         }
         private void LogAsDisplayInfo(string s)
         {
@@ -1517,7 +1510,7 @@ namespace PS_Terminal
             {
                 // This relies on the enum order: every status from TerminalOpen upward counts as
                 // open.
-                if ((int)RunStatus >= (int)RunStatusType.TerminalOpen)
+                if (RunStatus >= RunStatusType.TerminalOpen)
                 {
                     return true;
                 }
@@ -1585,7 +1578,7 @@ namespace PS_Terminal
         /// </summary>
         void GetValidPaymentTypes()
         {
-            String validConfigFile = AppDomain.CurrentDomain.BaseDirectory + string.Format("validPaymentTypes.config");
+            String validConfigFile = AppDomain.CurrentDomain.BaseDirectory + "validPaymentTypes.config";
             LogAsInfo("Load validPaymentTypes from " + validConfigFile);
             var saveValidSetup = false;
             if (File.Exists(validConfigFile))
@@ -1715,8 +1708,6 @@ namespace PS_Terminal
                     aPSmessage.ResponseReference = string.Format("{0}-{1}", _protocol, _qliroPayment.InvoiceNo);
                     _qliroPayment.StatusMessage = aPSmessage.ResponseReference;
 
-                    string sPad = _qliroPayment.StatusMessage.PadRight(10);
-
                     // These lines become the customer receipt text. PadTitle aligns the labels to
                     // 15 characters.
                     aPSmessage.ResponseCustReceiptTxt = string.Format("\n{0} \t{1}", PadTitle("Faktura"), _protocol);
@@ -1787,7 +1778,7 @@ namespace PS_Terminal
 
         private string GetComputer_InternetIP()
         {
-            String portalConfigFile = AppDomain.CurrentDomain.BaseDirectory + string.Format("QliroExtended.config");
+            String portalConfigFile = AppDomain.CurrentDomain.BaseDirectory + "QliroExtended.config";
 
             QliroExtendedSettings qlConfig = null;
             if (File.Exists(portalConfigFile))
