@@ -245,20 +245,20 @@ namespace PS_Terminal
 
         private void ResponseIdVerification()
         {
-            string strResponseOptions = SetupTerminalResponse((int)DialogRequestType.RequestMail);
+            string strResponseOptions = SetupTerminalResponse(DialogRequestType.RequestMail);
             RunStatus = RunStatusType.RequestMailAddress;
             LogAsDisplayInfo("Ange epost:", strResponseOptions);
         }
 
         private void ResponseEnterdMail()
         {
-            string strResponseOptions = SetupTerminalResponse((int)DialogRequestType.RequestPhone);
+            string strResponseOptions = SetupTerminalResponse(DialogRequestType.RequestPhone);
             RunStatus = RunStatusType.RequestPhoneNumber;
             LogAsDisplayInfo("Ange telefonnummer:", strResponseOptions);
         }
         private void StartRequestPaymentType()
         {
-            string strResponseOptions = SetupTerminalResponse((int)DialogRequestType.RequestInvoiceType);
+            string strResponseOptions = SetupTerminalResponse(DialogRequestType.RequestInvoiceType);
             RunStatus = RunStatusType.PayInProgress;
             LogAsDisplayInfo("Ange Faktura typ:", strResponseOptions);
         }
@@ -292,7 +292,7 @@ namespace PS_Terminal
                         strMessage = string.Format("{0}{1}\n", strMessage, _qliroPayment.PayerInfo);
                         strMessage = string.Format("{0}{1}\n", strMessage, _qliroPayment.address.street);
                         strMessage = string.Format("{0}{1} {2}\n", strMessage, _qliroPayment.address.zipCode, _qliroPayment.address.city);
-                        string responseOption = SetupTerminalResponse((int)DialogRequestType.RequestOK);
+                        string responseOption = SetupTerminalResponse(DialogRequestType.RequestOK);
                         // The next step starts when the till answers the Ok prompt through
                         // SendResponseOnDialogCommand, which arms the timer again.
                         RunStatus = RunStatusType.RequestIdVerification;
@@ -654,7 +654,7 @@ namespace PS_Terminal
         /// Sets DialogOptions as a side effect. The returned string only makes sense together with
         /// that value, so the two must be read together in SendCommandCallBack.
         /// </summary>
-        private string SetupTerminalResponse(int RequestNumber)
+        private string SetupTerminalResponse(DialogRequestType RequestType)
         {
             string TerminalResponse = "";
             DialogOptions = DialogOptionsType.NoResponseRequired;
@@ -665,23 +665,23 @@ namespace PS_Terminal
 
             // Free-text requests return their prompt at once with ResponseTextEntry and never add
             // selection options.
-            if (RequestNumber == (int)DialogRequestType.RequestPersonNo ||
-                RequestNumber == (int)DialogRequestType.RequestMail ||
-                RequestNumber == (int)DialogRequestType.RequestPhone ||
-                RequestNumber == (int)DialogRequestType.RequestNumber)
+            if (RequestType == DialogRequestType.RequestPersonNo ||
+                RequestType == DialogRequestType.RequestMail ||
+                RequestType == DialogRequestType.RequestPhone ||
+                RequestType == DialogRequestType.RequestNumber)
             {
-                switch (RequestNumber)
+                switch (RequestType)
                 {
-                    case (int)DialogRequestType.RequestPersonNo:
+                    case DialogRequestType.RequestPersonNo:
                         TerminalResponse = "Ange Personnummer";
                         break;
-                    case (int)DialogRequestType.RequestMail:
+                    case DialogRequestType.RequestMail:
                         TerminalResponse = "Ange epost";
                         break;
-                    case (int)DialogRequestType.RequestPhone:
+                    case DialogRequestType.RequestPhone:
                         TerminalResponse = "Ange telefonnummer";
                         break;
-                    case (int)DialogRequestType.RequestNumber:
+                    case DialogRequestType.RequestNumber:
                         TerminalResponse = "Ange fakturanummer";
                         break;
 
@@ -690,7 +690,7 @@ namespace PS_Terminal
                 return TerminalResponse;
             }
 
-            if (RequestNumber == (int)DialogRequestType.RequestInvoiceType)
+            if (RequestType == DialogRequestType.RequestInvoiceType)
             {
                 for (int ni = 0; ni < UsePaymentTypes.Count; ni++)
                 {
@@ -700,12 +700,12 @@ namespace PS_Terminal
                     AddSelectionOption(ni.ToString(), UsePaymentTypes[ni].ToString());
                 }
             }
-            else if (RequestNumber == (int)DialogRequestType.RequestISWIFT)
+            else if (RequestType == DialogRequestType.RequestISWIFT)
             {
                 AddSelectionOption("0", "No");
                 AddSelectionOption("1", "Yes");
             }
-            else if (RequestNumber == (int)DialogRequestType.RequestOK)
+            else if (RequestType == DialogRequestType.RequestOK)
             {
                 AddSelectionOption("0", "Ok");
             }
@@ -723,7 +723,7 @@ namespace PS_Terminal
                 DialogOptions = DialogOptionsType.ResponseOneParameter;
                 return TerminalResponse;
             }
-            if (RequestNumber == (int)DialogRequestType.RequestPhone)
+            if (RequestType == DialogRequestType.RequestPhone)
             {
                 TerminalResponse = "Confirmation";
                 DialogOptions = DialogOptionsType.ResponseConfirmation;
@@ -1150,13 +1150,13 @@ namespace PS_Terminal
                 if (Amount > 0)
                 {
                     RunStatus = RunStatusType.RequestPersonId;
-                    string strResponseOptions = SetupTerminalResponse((int)DialogRequestType.RequestPersonNo);
+                    string strResponseOptions = SetupTerminalResponse(DialogRequestType.RequestPersonNo);
                     LogAsDisplayInfo("Ange Person-/organisationsnummer:", strResponseOptions);
                 }
                 else if (Amount < 0)
                 {
                     RunStatus = RunStatusType.RequestInvoiceNumber;
-                    string strResponseOptions = SetupTerminalResponse((int)DialogRequestType.RequestNumber);
+                    string strResponseOptions = SetupTerminalResponse(DialogRequestType.RequestNumber);
                     LogAsDisplayInfo("Ange fakturanummer:", strResponseOptions);
                 }
 
