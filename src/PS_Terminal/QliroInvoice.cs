@@ -583,11 +583,11 @@ namespace PS_Terminal
                 // The Luhn digit is computed over every digit except the last one and compared
                 // with that last digit. Non-digit characters throw here, or in the month above,
                 // and are reported as invalid.
-                int xor = ValidateLuhn(personId.Substring(0, personId.Length - 1));
-                int cor = int.Parse(personId.Substring(personId.Length - 1));
-                if (xor != cor)
+                int checkDigit = LuhnCheckDigit(personId.Substring(0, personId.Length - 1));
+                int lastDigit = int.Parse(personId.Substring(personId.Length - 1));
+                if (checkDigit != lastDigit)
                 {
-                    LogAsWarning(string.Format("Personnummer/OrgNummer ({0}) är ej giltigt {1}<>{2}", personId, cor, xor));
+                    LogAsWarning(string.Format("Personnummer/OrgNummer ({0}) är ej giltigt {1}<>{2}", personId, lastDigit, checkDigit));
                 }
             }
             catch (System.Exception exp)
@@ -605,23 +605,23 @@ namespace PS_Terminal
         /// input, which is a 12-digit id without its check digit, drops its two leading digits so
         /// the century is left out.
         /// </summary>
-        private static int ValidateLuhn(string cardNumber)
+        private static int LuhnCheckDigit(string idNumber)
         {
-            cardNumber = cardNumber.Replace("-", "");
-            if (cardNumber.Length == 11) cardNumber = cardNumber.Substring(2);
-            int[] cardNumberCheck = new int[cardNumber.Length];
-            for (int i = 0; i < cardNumber.Length; i++)
+            idNumber = idNumber.Replace("-", "");
+            if (idNumber.Length == 11) idNumber = idNumber.Substring(2);
+            int[] idDigits = new int[idNumber.Length];
+            for (int i = 0; i < idNumber.Length; i++)
             {
-                cardNumberCheck[i] = int.Parse(cardNumber.Substring(i, 1));
+                idDigits[i] = int.Parse(idNumber.Substring(i, 1));
             }
 
             int total = 0;
             // Doubling starts at the rightmost digit because the check digit is not in the input.
             // For example a 7 doubles to 14 and counts as 1 + 4 = 5.
             bool dbl = true;
-            for (int i = cardNumberCheck.Length - 1; i >= 0; i--)
+            for (int i = idDigits.Length - 1; i >= 0; i--)
             {
-                int k = cardNumberCheck[i];
+                int k = idDigits[i];
                 if (dbl)
                 {
                     k = k * 2;
