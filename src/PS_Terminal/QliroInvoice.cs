@@ -45,7 +45,7 @@ namespace PS_Terminal
         string clientRef = "YOUR_CLIENT_REF";
 
         QliroPaymentTransaction _qliroPayment = new QliroPaymentTransaction();
-        SelmeNo.QliroAPIInt.Checkout2 client = null;
+        QliroAPIInt.Checkout2 client = null;
         readonly string languageCode = "sv";
         readonly string countryCode = "SE";
         string ip = "0.0.0.0";
@@ -335,7 +335,7 @@ namespace PS_Terminal
 
                 // One invoice item is built per receipt row, text rows included, so the array
                 // index always matches the receipt row index.
-                SelmeNo.QliroAPIInt.invoiceItemType[] invoiceItems = new SelmeNo.QliroAPIInt.invoiceItemType[_qliroPayment.RecieptRows.Count];
+                QliroAPIInt.invoiceItemType[] invoiceItems = new QliroAPIInt.invoiceItemType[_qliroPayment.RecieptRows.Count];
                 for (int i = 0; i < _qliroPayment.RecieptRows.Count; i++)
                 {
                     var vat = _qliroPayment.RecieptRows[i].QliroVat;
@@ -343,7 +343,7 @@ namespace PS_Terminal
                     // they print on the invoice without adding to the total.
                     if (_qliroPayment.RecieptRows[i].IsOnlyText)
                     {
-                        invoiceItems[i] = new SelmeNo.QliroAPIInt.invoiceItemType
+                        invoiceItems[i] = new QliroAPIInt.invoiceItemType
                         {
                             discountAmount = decimal.Zero,
                             feeType = QliroAPIInt.DebtFeeType.None,
@@ -363,7 +363,7 @@ namespace PS_Terminal
                         // Worked numbers for a row of 125.00 at quantity 1 and VATpercent 25:
                         // itemPrice = 125 / (1 + 25 / 100) = 100 and netAmount = 100 * 1 = 100,
                         // while grossAmount stays 125.
-                        invoiceItems[i] = new SelmeNo.QliroAPIInt.invoiceItemType
+                        invoiceItems[i] = new QliroAPIInt.invoiceItemType
                         {
                             discountAmount = decimal.Zero,
                             feeType = QliroAPIInt.DebtFeeType.None,
@@ -501,12 +501,12 @@ namespace PS_Terminal
             return false;
         }
 
-        private SelmeNo.QliroAPIInt.Checkout2 CreateQliroConnection()
+        private QliroAPIInt.Checkout2 CreateQliroConnection()
         {
             // TLS 1.2 is set process-wide before the client is created, so it affects every
             // ServicePointManager connection in the host, not just this one.
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-            SelmeNo.QliroAPIInt.Checkout2 tempClient = new SelmeNo.QliroAPIInt.Checkout2();
+            QliroAPIInt.Checkout2 tempClient = new QliroAPIInt.Checkout2();
             NetworkCredential netCredential = new NetworkCredential(username, password);
             CredentialCache myCredentialCache = new CredentialCache();
 
