@@ -114,7 +114,6 @@ namespace SelmeNo
             this.PersonId = "";
             this.Mail = "";
             this.PhoneNumber = "";
-            this.PaymentType = "";
             this.StatusMessage = "";
             this.ReservationNo = "";
             this.InvoiceNo = "";
